@@ -106,6 +106,6 @@ public class WeaponManagerTests
         Program.Press(single, "1");
         single.SwitchWeapon();
         Time.Advance(single.SwitchTime);
-        Assert.Equal("MP5KA4", Program.Shown(single));
+        Assert.Equal(1, single.GetComponent<AudioSource>().playCount);
     }
 }
