@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityScript.Lang;
 using UnityEngine;
-using Extensions = UnityScript.Lang.Extensions;
 
 [Serializable]
 [AddComponentMenu("FPS system/Weapon System/WeaponManager")]

@@ -1,17 +1,9 @@
-// Plain stand-in for the Unity engine (UnityEngine) and UnityScript's runtime library (UnityScript.Lang):
+// Plain stand-in for the Unity engine (UnityEngine):
 // only the members that this project calls. The engine is not rebuilt: no rendering, physics or sound.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-
-namespace UnityScript.Lang
-{
-    // Named by WeaponManager.cs; nothing in it is called
-    public static class Extensions
-    {
-    }
-}
 
 namespace UnityEngine
 {
