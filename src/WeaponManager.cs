@@ -39,10 +39,9 @@ public class WeaponManager : MonoBehaviour
 
     public virtual void SetGunLv(string param)
     {
-        string tmp = param;
         // Expects four underscore-separated integers in MP5KA4, STW25, Deagle, M87T order, such as
         // "2_1_3_1"; fewer parts or non-numeric text throws.
-        string[] sArray = tmp.Split('_');
+        string[] sArray = param.Split('_');
         mGunLv_MP5KA4 = int.Parse(sArray[0]);
         mGunLv_STW25 = int.Parse(sArray[1]);
         mGunLv_Deagle = int.Parse(sArray[2]);
