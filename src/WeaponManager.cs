@@ -137,7 +137,7 @@ public class WeaponManager : MonoBehaviour
             }
         }
 
-        if (this.bPlayer && curSelectGun != null)
+        if (bPlayer && curSelectGun != null)
             NG_UI.SendMessage("receiveGunName", curSelectGun.weaponName, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -158,7 +158,7 @@ public class WeaponManager : MonoBehaviour
             curSelectGun = allWeapons[tmpIndex];
         }
 
-        if (this.bPlayer && curSelectGun != null)
+        if (bPlayer && curSelectGun != null)
             NG_UI.SendMessage("receiveGunName", curSelectGun.weaponName, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -180,7 +180,7 @@ public class WeaponManager : MonoBehaviour
         // overlapping switch; set again only after the next weapon is active.
         canSwitch = false;
         //send deselect weapon message
-        if (currentWeapon.active == true)
+        if (currentWeapon.active)
             currentWeapon.SendMessage("deselectWeapon");
         // The old weapon stays active for SwitchTime seconds so its deselect handling can play
         // before it is hidden.
