@@ -141,10 +141,10 @@ public class WeaponManager : MonoBehaviour
             NG_UI.SendMessage("receiveGunName", curSelectGun.weaponName, SendMessageOptions.DontRequireReceiver);
     }
 
-    public virtual void SwitchWeaponOnline(int tmpIndex)
+    public virtual void SwitchWeaponOnline(int nextIndex)
     {
         // Switching to the weapon already held is skipped so it is not deselected and re-selected.
-        if (index == tmpIndex)
+        if (index == nextIndex)
             return;
 
         SelectedWeapon = allWeapons[index];
@@ -152,10 +152,10 @@ public class WeaponManager : MonoBehaviour
 
         if (allWeapons.Count >= 2)
         {
-            // tmpIndex is not range-checked; it must be a valid index into allWeapons.
-            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[tmpIndex].gameObject));
-            index = tmpIndex;
-            curSelectGun = allWeapons[tmpIndex];
+            // nextIndex is not range-checked; it must be a valid index into allWeapons.
+            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[nextIndex].gameObject));
+            index = nextIndex;
+            curSelectGun = allWeapons[nextIndex];
         }
 
         if (bPlayer && curSelectGun != null)
