@@ -20,7 +20,7 @@ public static class Program
         }
     }
 
-    // The player with one child weapon a name, loaded as the engine loads a scene
+    // The player with one child weapon per name, loaded as the engine loads a scene
     public static WeaponManager Build(params string[] weaponNames)
     {
         GameObject player = new GameObject("ExampleCharacter");
